@@ -1,0 +1,6 @@
+namespace MIMETIA.SerialTool.Models
+{
+    public class ModbusEntity
+    {
+    }
+}
