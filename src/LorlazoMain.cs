@@ -28,6 +28,10 @@ namespace MIMETIA.SerialTool
 
 		private int? CurrentValue = null;
 
+		private readonly object CurrentValueLock = new object();
+
+		private readonly Random random = new Random();
+
 		private Label label1;
 
 		private ComboBox mPortComboBox;
@@ -243,6 +247,8 @@ namespace MIMETIA.SerialTool
 
 		private void MainForm_Load(object sender, EventArgs e)
 		{
+			// Mono raises Load again when minimising recreates the handle (ShowInTaskbar): load once.
+			base.Load -= new EventHandler(this.MainForm_Load);
 			this.LoadUserData();
 		}
 
@@ -625,14 +631,19 @@ namespace MIMETIA.SerialTool
 			string result = "";
 			try
 			{
-				// Only one byte is read per DataReceived event. Any other bytes already buffered
-				// stay until a later event fires, so one event does not drain the port.
-				int i = LorlazoMain._serialPort.ReadByte();
-				result = i.ToString();
-				// Each received byte adds its value minus 48, the code for the character '0', so
-				// the digits "3" then "5" give 3 + 5 = 8, not 35. Any other byte, such as CR or
-				// LF, still shifts the total, for example 13 - 48 = -35.
-				this.CurrentValue = (this.CurrentValue ?? 0) + i - 48;
+				// Bytes that arrive together raise one event, so every byte buffered is read.
+				lock (this.CurrentValueLock)
+				{
+					while (LorlazoMain._serialPort.BytesToRead > 0)
+					{
+						int i = LorlazoMain._serialPort.ReadByte();
+						result = i.ToString();
+						// Each received byte adds its value minus 48, the code for the character '0', so
+						// the digits "3" then "5" give 3 + 5 = 8, not 35. Any other byte, such as CR or
+						// LF, still shifts the total, for example 13 - 48 = -35.
+						this.CurrentValue = (this.CurrentValue ?? 0) + i - 48;
+					}
+				}
 			}
 			catch { }
 		}
@@ -728,9 +739,9 @@ namespace MIMETIA.SerialTool
 					double num = double.Parse(array3[0]);
 					double num2 = double.Parse(array3[1]);
 					// Picks a uniform value between the two bounds. Example: 10-20 with NextDouble
-					// 0.37 gives 13.7. A new Random created in quick succession can repeat its
-					// seed, so items in one pass may share the same fraction.
-					double num3 = num + (num2 - num) * new Random().NextDouble();
+					// 0.37 gives 13.7. One Random serves the form, so each item takes its own
+					// fraction.
+					double num3 = num + (num2 - num) * this.random.NextDouble();
 					// Format "0.##" keeps at most two decimals and drops trailing zeros, so 13.70
 					// becomes "13.7".
 					text = text + string.Format("{0:0.##},", num3);
@@ -862,14 +873,17 @@ namespace MIMETIA.SerialTool
 		{
 			// The counter is null whenever nothing arrived since the last tick. In that case
 			// nothing is uploaded, so a quiet minute sends no zero reading.
-			if (this.CurrentValue != null)
+			lock (this.CurrentValueLock)
 			{
-				// Copy and reset the counter before uploading so that bytes arriving during the
-				// upload count toward the next minute. The serial handler writes this field from
-				// another thread with no lock.
-				string text = this.CurrentValue.ToString();
-				this.CurrentValue = null;
-				this.Upload(text, this.mGatewayNoTextBox.Text, this.mAutoIdTextBox.Text);
+				if (this.CurrentValue != null)
+				{
+					// Copy and reset the counter before uploading so that bytes arriving during the
+					// upload count toward the next minute. The serial handler writes this field from
+					// another thread under the same lock.
+					string text = this.CurrentValue.ToString();
+					this.CurrentValue = null;
+					this.Upload(text, this.mGatewayNoTextBox.Text, this.mAutoIdTextBox.Text);
+				}
 			}
 		}
 

@@ -5,9 +5,10 @@ using MIMETIA.SerialTool.Models;
 using MIMETIA.SerialTool.Properties;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace MIMETIA.SerialTool.Tests
 {
-    [Collection("Settings")]
     public class UploaderTests
     {
         [Fact]
