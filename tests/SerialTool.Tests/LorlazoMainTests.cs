@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using System.Windows.Forms;
 using MIMETIA.SerialTool.Models;
 using Xunit;
@@ -26,12 +29,40 @@ namespace MIMETIA.SerialTool.Tests
 
         private readonly List<LorlazoMain> forms = new List<LorlazoMain>();
 
-        private readonly LorlazoMain form;
+        private LorlazoMain form;
+
+        /// <summary>
+        /// The windows live on one thread of their own, so that no xunit thread takes their
+        /// synchronization context and waits on a message loop that nobody pumps.
+        /// </summary>
+        private static readonly BlockingCollection<Action> UiQueue = StartUiThread();
+
+        private static BlockingCollection<Action> StartUiThread()
+        {
+            var queue = new BlockingCollection<Action>();
+            new Thread(() => { foreach (var action in queue.GetConsumingEnumerable()) action(); }) { IsBackground = true }.Start();
+            return queue;
+        }
+
+        private static void OnUi(Action action)
+        {
+            ExceptionDispatchInfo error = null;
+            var done = new ManualResetEvent(false);
+            UiQueue.Add(() =>
+            {
+                try { action(); }
+                catch (Exception ex) { error = ExceptionDispatchInfo.Capture(ex is TargetInvocationException ? ex.InnerException : ex); }
+                done.Set();
+            });
+            done.WaitOne();
+            if (error != null)
+                error.Throw();
+        }
 
         public LorlazoMainTests()
         {
             Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
-            form = NewForm();
+            OnUi(() => form = NewForm());
         }
 
         private LorlazoMain NewForm()
@@ -65,7 +96,7 @@ namespace MIMETIA.SerialTool.Tests
 
         private static void WaitFor(Func<bool> condition)
         {
-            for (var deadline = DateTime.Now.AddSeconds(10); !condition(); System.Threading.Thread.Sleep(10))
+            for (var deadline = DateTime.Now.AddSeconds(10); !condition(); Thread.Sleep(10))
             {
                 Assert.True(DateTime.Now < deadline, "timed out");
                 Application.DoEvents();
@@ -92,8 +123,11 @@ namespace MIMETIA.SerialTool.Tests
 
         public void Dispose()
         {
-            Call(form, "mStopButton_Click");
-            forms.ForEach(f => f.Dispose());
+            OnUi(() =>
+            {
+                Call(form, "mStopButton_Click");
+                forms.ForEach(f => f.Dispose());
+            });
             Environment.CurrentDirectory = directory;
             device.Dispose();
             platform.Dispose();
@@ -102,117 +136,135 @@ namespace MIMETIA.SerialTool.Tests
         [Fact]
         public void RadiationCountIsUploadedListedAndStopClosesThePort()
         {
-            Get<Button>(form, "mStartButton").PerformClick();
-            Assert.Equal("数据读取并上传中....", Status);
-            var port = (SerialPort)typeof(LorlazoMain).GetField("_serialPort", Private).GetValue(null);
-            device.Write("35");
-            WaitFor(() => port.BytesToRead == 2);
-            // Mono never raises DataReceived: raise it the way Windows' serial event thread does.
-            var args = typeof(SerialDataReceivedEventArgs).GetConstructors(Private)[0].Invoke(new object[] { SerialData.Chars });
-            typeof(SerialPort).GetMethod("OnDataReceived", Private, null, new[] { typeof(SerialDataReceivedEventArgs) }, null).Invoke(port, new[] { args });
-            Call(form, "lorlazoTimer_Tick");
+            OnUi(() =>
+            {
+                Get<Button>(form, "mStartButton").PerformClick();
+                Assert.Equal("数据读取并上传中....", Status);
+                var port = (SerialPort)typeof(LorlazoMain).GetField("_serialPort", Private).GetValue(null);
+                device.Write("35");
+                WaitFor(() => port.BytesToRead == 2);
+                // Mono never raises DataReceived: raise it the way Windows' serial event thread does.
+                var args = typeof(SerialDataReceivedEventArgs).GetConstructors(Private)[0].Invoke(new object[] { SerialData.Chars });
+                typeof(SerialPort).GetMethod("OnDataReceived", Private, null, new[] { typeof(SerialDataReceivedEventArgs) }, null).Invoke(port, new[] { args });
+                Call(form, "lorlazoTimer_Tick");
 
-            var request = NextRequest();
-            Assert.Equal("/api/V1/gateway/Updatesensors/05", request.Target);
-            Assert.Contains("\"data\":\"8\"", request.Body);
-            WaitFor(() => Rows().Count == 1);
-            Assert.Equal("Successful", Rows()[0].UploadStatus);
+                var request = NextRequest();
+                Assert.Equal("/api/V1/gateway/Updatesensors/05", request.Target);
+                Assert.Contains("\"data\":\"8\"", request.Body);
+                WaitFor(() => Rows().Count == 1);
+                Assert.Equal("Successful", Rows()[0].UploadStatus);
 
-            Get<Button>(form, "mStopButton").PerformClick();
-            Assert.False(port.IsOpen);
-            Assert.Equal("准备就绪", Status);
+                Get<Button>(form, "mStopButton").PerformClick();
+                Assert.False(port.IsOpen);
+                Assert.Equal("准备就绪", Status);
+            });
         }
 
         [Fact]
         public void TypedMessageIsUploadedAndTheListFiltersErrorsAndClears()
         {
-            platform.Answer = body => body.Contains("bad") ? "{\"successful\":false,\"message\":\"refused\"}" : "{\"successful\":true,\"message\":\"ok\"}";
-            Set(form, "mMessageTextBox", "hello 世界");
-            Call(form, "button2_Click");
-            Assert.Contains("\"data\":\"hello 世界\"", NextRequest().Body);
-            WaitFor(() => Rows().Count == 1);
-            Set(form, "mMessageTextBox", "bad");
-            Call(form, "button2_Click");
-            WaitFor(() => Rows().Count == 2);
+            OnUi(() =>
+            {
+                platform.Answer = body => body.Contains("bad") ? "{\"successful\":false,\"message\":\"refused\"}" : "{\"successful\":true,\"message\":\"ok\"}";
+                Set(form, "mMessageTextBox", "hello 世界");
+                Call(form, "button2_Click");
+                Assert.Contains("\"data\":\"hello 世界\"", NextRequest().Body);
+                WaitFor(() => Rows().Count == 1);
+                Set(form, "mMessageTextBox", "bad");
+                Call(form, "button2_Click");
+                WaitFor(() => Rows().Count == 2);
 
-            var errorsOnly = Get<CheckBox>(form, "mErrorCheckBox");
-            errorsOnly.Checked = true;
-            Call(form, "mErrorCheckBox_Click");
-            Assert.Equal(new[] { "bad" }, Rows().Select(row => row.ReceiveData));
-            Assert.Equal("Failed", Rows()[0].UploadStatus);
-            errorsOnly.Checked = false;
-            Call(form, "mErrorCheckBox_Click");
-            Assert.Equal(2, Rows().Count);
+                var errorsOnly = Get<CheckBox>(form, "mErrorCheckBox");
+                errorsOnly.Checked = true;
+                Call(form, "mErrorCheckBox_Click");
+                Assert.Equal(new[] { "bad" }, Rows().Select(row => row.ReceiveData));
+                Assert.Equal("Failed", Rows()[0].UploadStatus);
+                errorsOnly.Checked = false;
+                Call(form, "mErrorCheckBox_Click");
+                Assert.Equal(2, Rows().Count);
 
-            Get<Button>(form, "button1").PerformClick();
-            Assert.Empty(Rows());
+                Get<Button>(form, "button1").PerformClick();
+                Assert.Empty(Rows());
+            });
         }
 
         [Fact]
         public void RandomRangesGiveAValueInsideEachRange()
         {
-            Set(form, "mAutoDataTextBox", "10-20,100-150");
-            Call(form, "button3_Click");
-            Call(form, "mAutoStopButton_Click");
-            string data = Newtonsoft.Json.Linq.JObject.Parse(NextRequest().Body)["data"].ToString();
-            double[] values = data.Split(',').Select(double.Parse).ToArray();
-            Assert.Equal(2, values.Length);
-            Assert.InRange(values[0], 10, 20);
-            Assert.InRange(values[1], 100, 150);
+            OnUi(() =>
+            {
+                Set(form, "mAutoDataTextBox", "10-20,100-150");
+                Call(form, "button3_Click");
+                Call(form, "mAutoStopButton_Click");
+                string data = Newtonsoft.Json.Linq.JObject.Parse(NextRequest().Body)["data"].ToString();
+                double[] values = data.Split(',').Select(double.Parse).ToArray();
+                Assert.Equal(2, values.Length);
+                Assert.InRange(values[0], 10, 20);
+                Assert.InRange(values[1], 100, 150);
+            });
         }
 
         [Fact]
         public void ModbusTabReadsTheDetectorAndUploadsIt()
         {
-            device.Serve(request => CustomBusTests.Reply(request, "12.5"));
-            Set(form, "mHostLowTextBox", "1");
-            Set(form, "mDetectorLowBox", "0");
-            Call(form, "mModebusStartButton_Click");
-            Assert.Contains("\"data\":\"A1-0:12.5\"", NextRequest().Body);
-            Call(form, "mModebusStopButton_Click");
-            Assert.EndsWith("成功关闭", Status);
+            OnUi(() =>
+            {
+                device.Serve(request => CustomBusTests.Reply(request, "12.5"));
+                Set(form, "mHostLowTextBox", "1");
+                Set(form, "mDetectorLowBox", "0");
+                Call(form, "mModebusStartButton_Click");
+                Assert.Contains("\"data\":\"A1-0:12.5\"", NextRequest().Body);
+                Call(form, "mModebusStopButton_Click");
+                Assert.EndsWith("成功关闭", Status);
+            });
         }
 
         [Fact]
         public void BusControllerListIsKeptInCustomListXmlAndAPassReadsEachEntry()
         {
-            device.Serve(request => CustomBusTests.Reply(request, request[2] == '1' ? "1.5" : "2.5"));
-            Set(form, "mDetectorLowBox", "0");
-            Set(form, "mMLGatewayNoTextBox", "09");
-            Set(form, "mMLAutoNoTextBox", "B");
-            foreach (var host in new[] { "1", "2" })
+            OnUi(() =>
             {
-                Set(form, "mHostLowTextBox", host);
-                Call(form, "mAddModbusButton_Click");
-            }
-            Assert.Contains("<HostLow>2</HostLow>", File.ReadAllText("CustomList.xml"));
+                device.Serve(request => CustomBusTests.Reply(request, request[2] == '1' ? "1.5" : "2.5"));
+                Set(form, "mDetectorLowBox", "0");
+                Set(form, "mMLGatewayNoTextBox", "09");
+                Set(form, "mMLAutoNoTextBox", "B");
+                foreach (var host in new[] { "1", "2" })
+                {
+                    Set(form, "mHostLowTextBox", host);
+                    Call(form, "mAddModbusButton_Click");
+                }
+                Assert.Contains("<HostLow>2</HostLow>", File.ReadAllText("CustomList.xml"));
 
-            var second = NewForm();
-            Assert.Equal(new[] { 1, 2 }, Get<List<CustomEntity>>(second, "ModbusList").Select(m => m.HostLow));
-            Call(second, "mModbusListStartButton_Click");
-            var bodies = new[] { NextRequest(), NextRequest() };
-            Assert.Equal("/api/V1/gateway/Updatesensors/09", bodies[0].Target);
-            Assert.Contains("\"data\":\"B1-0:1.5\"", bodies[0].Body);
-            Assert.Contains("\"data\":\"B2-0:2.5\"", bodies[1].Body);
-            Call(second, "mModbusListStopButton_Click");
+                var second = NewForm();
+                Assert.Equal(new[] { 1, 2 }, Get<List<CustomEntity>>(second, "ModbusList").Select(m => m.HostLow));
+                Call(second, "mModbusListStartButton_Click");
+                var bodies = new[] { NextRequest(), NextRequest() };
+                Assert.Equal("/api/V1/gateway/Updatesensors/09", bodies[0].Target);
+                Assert.Contains("\"data\":\"B1-0:1.5\"", bodies[0].Body);
+                Assert.Contains("\"data\":\"B2-0:2.5\"", bodies[1].Body);
+                Call(second, "mModbusListStopButton_Click");
 
-            var grid = Get<DataGridView>(second, "mModbusListDataGridView");
-            Call(second, "mModbusListDataGridView_CellContentClick", grid, new DataGridViewCellEventArgs(Get<DataGridViewColumn>(second, "mDeleteColumn").Index, 0));
-            Assert.Equal(new[] { 2 }, Get<List<CustomEntity>>(NewForm(), "ModbusList").Select(m => m.HostLow));
+                var grid = Get<DataGridView>(second, "mModbusListDataGridView");
+                Call(second, "mModbusListDataGridView_CellContentClick", grid, new DataGridViewCellEventArgs(Get<DataGridViewColumn>(second, "mDeleteColumn").Index, 0));
+                Assert.Equal(new[] { 2 }, Get<List<CustomEntity>>(NewForm(), "ModbusList").Select(m => m.HostLow));
+            });
         }
 
         [Fact]
         public void MinimisingHidesToTheTrayAndTheIconRestores()
         {
-            // Bare Xvfb has no window manager to minimise the window and raise Resize: do what
-            // MainForm_Resize does on a minimised window.
-            typeof(LorlazoMain).GetMethod("NormalToMinimized", Private).Invoke(form, null);
-            Assert.False(form.ShowInTaskbar);
-            Assert.True(Get<NotifyIcon>(form, "notifyIcon1").Visible);
-            Call(form, "notifyIcon1_Click");
-            Assert.Equal(FormWindowState.Normal, form.WindowState);
-            Assert.True(form.ShowInTaskbar);
-            Assert.False(Get<NotifyIcon>(form, "notifyIcon1").Visible);
+            OnUi(() =>
+            {
+                // Bare Xvfb has no window manager to minimise the window and raise Resize: do what
+                // MainForm_Resize does on a minimised window.
+                typeof(LorlazoMain).GetMethod("NormalToMinimized", Private).Invoke(form, null);
+                Assert.False(form.ShowInTaskbar);
+                Assert.True(Get<NotifyIcon>(form, "notifyIcon1").Visible);
+                Call(form, "notifyIcon1_Click");
+                Assert.Equal(FormWindowState.Normal, form.WindowState);
+                Assert.True(form.ShowInTaskbar);
+                Assert.False(Get<NotifyIcon>(form, "notifyIcon1").Visible);
+            });
         }
     }
 }
