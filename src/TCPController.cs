@@ -80,6 +80,7 @@ namespace MIMETIA.SerialTool
             {
                 Client = new TcpClient(IP, Port);
                 byte[] inValue = new byte[] { 1, 0, 0, 0, 0x20, 0x4e, 0, 0, 0xd0, 0x07, 0, 0 };
+                Client.Client.IOControl(IOControlCode.KeepAliveValues, inValue, null);
                 NetworkStream stream = Client.GetStream();
                 stream.BeginRead(data, 0, data.Length, new AsyncCallback(ReadAllMessage), stream);
             }
