@@ -12,7 +12,7 @@ namespace MIMETIA.SerialTool.Tests
     public class UploaderTests
     {
         [Fact]
-        public void UploadEndsInListWithThePlatformsAnswerAndARefusalIsRetriedOnceThenFailed()
+        public void UploadEndsInListWithThePlatformsAnswerAndARefusalOrNoAnswerIsRetriedOnceThenFailed()
         {
             using (var platform = new TestPlatform())
             {
@@ -44,6 +44,14 @@ namespace MIMETIA.SerialTool.Tests
                 Assert.Equal("refused", bad.UploadMessage);
                 Assert.Equal(new[] { good, bad }, uploader.List);
                 Assert.Equal(new[] { bad }, uploader.ErrorList);
+
+                platform.Dispose();
+                var unreachable = new SendEntity { ReceiveData = "1", ReceiveTime = DateTime.Now };
+                uploader.Upload(unreachable, "key", "07", "A", 0);
+                Assert.True(changed.WaitOne(30000));
+                Assert.Equal("Failed", unreachable.UploadStatus);
+                Assert.NotEmpty(unreachable.UploadMessage);
+                Assert.Equal(2, uploader.ErrorList.Count);
             }
         }
     }
