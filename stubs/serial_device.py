@@ -38,6 +38,7 @@ def main():
                 line = os.read(fd, 4096)
                 if not line:
                     inputs.remove(fd)
+                    continue
                 os.write(master, line.rstrip(b"\r\n"))
                 continue
             buf += os.read(master, 4096)
