@@ -16,12 +16,12 @@ namespace MIMETIA.SerialTool.BL
 
         public List<SendEntity> List { get; set; } = new List<SendEntity>();
 
-        public List<SendEntity> ErrorList { get; } = new List<SendEntity>();
+        public List<SendEntity> ErrorList => this.List.FindAll(o => o.UploadStatus == "Failed");
 
         /// <summary>
         /// Posts the entity to Settings.Default.APIUrl + gatewayNo off the UI thread. A failed
-        /// upload is tried once more, counted by errCount; the entity then goes into List (and
-        /// ErrorList when it failed) and OnDataListChanged is raised.
+        /// upload is tried once more, counted by errCount; the entity then goes into List (ErrorList
+        /// gives its failed entities) and OnDataListChanged is raised.
         /// </summary>
         public void Upload(SendEntity entity, string userKey, string gatewayNo, string autoNo, int errCount)
         {
@@ -71,10 +71,6 @@ namespace MIMETIA.SerialTool.BL
                 return;
             }
             this.List.Add(entity);
-            if (entity.UploadStatus == "Failed")
-            {
-                this.ErrorList.Add(entity);
-            }
             if (OnDataListChanged != null)
                 OnDataListChanged(this, EventArgs.Empty);
         }

@@ -183,7 +183,14 @@ namespace MIMETIA.SerialTool.Tests
                 Call(form, "mErrorCheckBox_Click");
                 Assert.Equal(2, Rows().Count);
 
+                errorsOnly.Checked = true;
+                Call(form, "mErrorCheckBox_Click");
                 Get<Button>(form, "button1").PerformClick();
+                Assert.Empty(Rows());
+                errorsOnly.Checked = false;
+                Call(form, "mErrorCheckBox_Click");
+                errorsOnly.Checked = true;
+                Call(form, "mErrorCheckBox_Click");
                 Assert.Empty(Rows());
             });
         }
