@@ -17,7 +17,7 @@ namespace MIMETIA.SerialTool
         private string Port;
         private int Rate;
 
-        private string Message = "";
+        private readonly object SerialLock = new object();
         private SerialPort sp;
         public SerialPort SP
         {
@@ -74,8 +74,12 @@ namespace MIMETIA.SerialTool
 
         private Result WriteSP(string msg)
         {
-            Result result = new Result();
-            OpenControllerSerial();
+            Result result;
+            // Concurrent requests open the port once: the second waits and finds it open.
+            lock (SerialLock)
+                result = OpenControllerSerial();
+            if (!result.Successful)
+                return result;
             try
             {
                 SP.Write(msg);
@@ -92,6 +96,7 @@ namespace MIMETIA.SerialTool
         public string ProceedRequest(HttpListenerRequest request)
         {
             string act = request.QueryString["f"];
+            string Message = "";
 
             //返回给浏览器的数据
             JResult jr = new JResult();
