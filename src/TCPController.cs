@@ -24,6 +24,7 @@ namespace MIMETIA.SerialTool
 
         byte[] data = new byte[40960];
         string EndString = "&^!";
+        readonly object SendLock = new object();
 
 
         private string SPort;
@@ -78,6 +79,8 @@ namespace MIMETIA.SerialTool
         {
             try
             {
+                if (Client != null)
+                    Client.Close();
                 Client = new TcpClient(IP, Port);
                 byte[] inValue = new byte[] { 1, 0, 0, 0, 0x20, 0x4e, 0, 0, 0xd0, 0x07, 0, 0 };
                 Client.Client.IOControl(IOControlCode.KeepAliveValues, inValue, null);
@@ -127,27 +130,39 @@ namespace MIMETIA.SerialTool
                         int count = stream.EndRead(result);
                         if (count > 0)
                         {
-                            stream.BeginRead(data, 0, data.Length, new AsyncCallback(ReadAllMessage), stream);
                             string msg = Encoding.UTF8.GetString(data, 0, count);
                             receivedString += msg;
-                            int index = receivedString.IndexOf(EndString);
-                            string recvMSg = "";
-                            if (index > -1)
+                            int index;
+                            // Each whole request read so far is answered; a partial one waits for the rest.
+                            while ((index = receivedString.IndexOf(EndString)) > -1)
                             {
-                                recvMSg = receivedString.Substring(0, index);
+                                string recvMSg = receivedString.Substring(0, index);
                                 receivedString = receivedString.Substring(index + EndString.Length,
                                     receivedString.Length - index - EndString.Length);
+                                try
+                                {
+                                    Send(ResolveMessage(recvMSg));
+                                }
+                                catch (Exception ex)
+                                {
+                                    CommonHelper.WriteErrorLog(ex);
+                                    Send(JsonConvert.SerializeObject(new Response("response", new JResult { message = ex.Message })));
+                                }
                             }
-                            Send(ResolveMessage(recvMSg));
+                            // The next read starts once this one's data is handled, so it never overwrites it.
+                            stream.BeginRead(data, 0, data.Length, new AsyncCallback(ReadAllMessage), stream);
                         }
                     }
                 }
 
             }
-            catch (IOException)
-            { }
-            catch (Exception)
+            catch (IOException ex)
             {
+                CommonHelper.WriteErrorLog(ex);
+            }
+            catch (Exception ex)
+            {
+                CommonHelper.WriteErrorLog(ex);
             }
         }
 
@@ -199,7 +214,9 @@ namespace MIMETIA.SerialTool
                     NetworkStream stream = Client.GetStream();
 
                     byte[] data = Encoding.UTF8.GetBytes(msg + EndString);
-                    stream.Write(data, 0, data.Length);
+                    // The timer's heartbeat and a reply may be sent at once: one frame at a time.
+                    lock (SendLock)
+                        stream.Write(data, 0, data.Length);
                 }
                 catch
                 {
@@ -254,8 +271,9 @@ namespace MIMETIA.SerialTool
         /// <returns></returns>
         private Models.Result WriteSP(string msg)
         {
-            Models.Result ret = new Models.Result();
-            OpenControllerSerial();
+            Models.Result ret = OpenControllerSerial();
+            if (!ret.Successful)
+                return ret;
             try
             {
                 SP.Write(msg);

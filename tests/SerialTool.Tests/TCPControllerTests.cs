@@ -51,6 +51,12 @@ namespace MIMETIA.SerialTool.Tests
                         reply = JObject.Parse(Receive(stream));
                         Assert.False((bool)reply["result"]["successful"]);
                         Assert.Equal("Invalid f reboot", (string)reply["result"]["message"]);
+
+                        // Two requests in one read are both answered.
+                        Send(stream, "{\"f\":\"writeserial\",\"p1\":\"a\"}&^!{\"f\":\"writeserial\",\"p1\":\"b\"}");
+                        Assert.Equal("Write serial successful a", (string)JObject.Parse(Receive(stream))["result"]["message"]);
+                        Assert.Equal("Write serial successful b", (string)JObject.Parse(Receive(stream))["result"]["message"]);
+                        Assert.Equal("ab", Encoding.UTF8.GetString(device.Read(2)));
                     }
                 }
                 finally
