@@ -390,8 +390,9 @@ namespace MIMETIA.SerialTool
 				}
 				return true;
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message);
 				bool result = false;
 				return result;
 			}
@@ -548,8 +549,9 @@ namespace MIMETIA.SerialTool
 			base.ShowInTaskbar = false;
 			this.notifyIcon1.Visible = true;
 			// NotifyIcon.Text throws ArgumentException above 63 characters, so a long status text
-			// can fail here.
-			this.notifyIcon1.Text = this.toolStripStatusLabel1.Text + " - 云端平台串口工具";
+			// is cut to fit.
+			string text = this.toolStripStatusLabel1.Text + " - 云端平台串口工具";
+			this.notifyIcon1.Text = text.Length > 63 ? text.Substring(0, 63) : text;
 		}
 
 		private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -854,7 +856,8 @@ namespace MIMETIA.SerialTool
 
 		private void mModbusListBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
-			foreach (CustomEntity mod in this.ModbusList)
+			// A copy, so an entry added or deleted during the pass doesn't end it.
+			foreach (CustomEntity mod in this.ModbusList.ToArray())
 			{
 				// Stop is detected by checking the Start button's Enabled state from this worker
 				// thread. After Stop, the remaining entries are skipped, but a sleep already in

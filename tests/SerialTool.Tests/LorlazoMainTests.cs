@@ -263,7 +263,8 @@ namespace MIMETIA.SerialTool.Tests
             OnUi(() =>
             {
                 // Bare Xvfb has no window manager to minimise the window and raise Resize: do what
-                // MainForm_Resize does on a minimised window.
+                // MainForm_Resize does on a minimised window. A long status is cut to the icon's 63 characters.
+                Get<StatusStrip>(form, "statusStrip1").Items[0].Text = new string('x', 60);
                 typeof(LorlazoMain).GetMethod("NormalToMinimized", Private).Invoke(form, null);
                 Assert.False(form.ShowInTaskbar);
                 Assert.True(Get<NotifyIcon>(form, "notifyIcon1").Visible);
