@@ -8,7 +8,7 @@ namespace MIMETIA.SerialTool
 {
     public class WebAPIHelper
     {
-        private static string APIAddress = "http://www.zalnelor50.example/api/v1";
+        private static string APIAddress = "https://www.zalnelor50.example/api/v1";
         /// <summary>
         /// 网关升级
         /// </summary>
@@ -23,7 +23,7 @@ namespace MIMETIA.SerialTool
             string url = APIAddress + "/gateway/update/" + no;
             WebClient wc = new WebClient();
             string userkeyhead = "userkey:" + Properties.Settings.Default.UserKey;
-            if (!string.IsNullOrEmpty(userkeyhead))
+            if (!string.IsNullOrEmpty(Properties.Settings.Default.UserKey))
                 wc.Headers.Add(userkeyhead);
 
             string postdata = "{" + string.Format(@"

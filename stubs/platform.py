@@ -4,15 +4,29 @@
   (WebAPIHelper.GatewayUpdate): a post with an empty userkey header is refused; any other is
   kept under its gateway, and the answer is the platform's JResult JSON built from what came.
 - GET shows what it holds, per gateway.
-It also answers requests sent to it as an HTTP proxy (absolute URLs), so WebAPIHelper's fixed host
-reaches it with http_proxy=http://127.0.0.1:PORT set.
+It also answers requests sent to it as an HTTP proxy (absolute URLs, and CONNECT for https, which
+it ends itself with a self-signed certificate made by openssl for that host, printing its path), so
+WebAPIHelper's fixed host reaches it with http_proxy=http://127.0.0.1:PORT set.
 Usage: platform.py PORT
 """
-import json, sys
+import json, os, socketserver, ssl, subprocess, sys, tempfile
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import urlsplit
 
 held = {}
+certificates = tempfile.mkdtemp()
+
+
+def tls_for(host):
+    path = os.path.join(certificates, host)
+    if not os.path.exists(path + ".pem"):
+        subprocess.run(["openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "2", "-subj", "/CN=" + host,
+                        "-addext", "subjectAltName=DNS:" + host, "-keyout", path + ".key", "-out", path + ".pem"],
+                       check=True, capture_output=True)
+        print("certificate for", host, "(trust it with: cert-sync --user %s.pem):" % path, path + ".pem", flush=True)
+    context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
+    context.load_cert_chain(path + ".pem", path + ".key")
+    return context
 
 
 class Platform(BaseHTTPRequestHandler):
@@ -25,6 +39,14 @@ class Platform(BaseHTTPRequestHandler):
         self.send_header("Content-Length", str(len(data)))
         self.end_headers()
         self.wfile.write(data)
+
+    def do_CONNECT(self):
+        context = tls_for(self.path.rpartition(":")[0])
+        self.send_response(200)
+        self.end_headers()
+        self.connection = context.wrap_socket(self.connection, server_side=True)
+        self.rfile = self.connection.makefile("rb")
+        self.wfile = socketserver._SocketWriter(self.connection)
 
     def do_GET(self):
         self.answer(200, held)

@@ -2,8 +2,11 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Diagnostics;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 
@@ -11,12 +14,14 @@ namespace MIMETIA.SerialTool.Tests
 {
     /// <summary>
     /// A local HTTP listener playing the platform (or a proxy in front of it): it records each
-    /// request and answers the JResult JSON that Answer gives for its body.
+    /// request and answers the JResult JSON that Answer gives for its body. A CONNECT (https
+    /// through the proxy) it ends itself, with a self-signed Certificate for that host.
     /// </summary>
     public class TestPlatform : IDisposable
     {
         public class Request
         {
+            public string Tunnel;
             public string Target;
             public Dictionary<string, string> Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             public string Body;
@@ -25,6 +30,8 @@ namespace MIMETIA.SerialTool.Tests
         private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 
         public BlockingCollection<Request> Requests = new BlockingCollection<Request>();
+
+        public X509Certificate2 Certificate;
 
         public Func<string, string> Answer = body => "{\"successful\":true,\"message\":\"got " + body.Replace("\"", "'") + "\"}";
 
@@ -57,9 +64,20 @@ namespace MIMETIA.SerialTool.Tests
                 catch { return; }
                 using (client)
                 {
-                    var stream = client.GetStream();
+                    Stream stream = client.GetStream();
                     var request = new Request();
                     string line = ReadLine(stream);
+                    if (line.StartsWith("CONNECT "))
+                    {
+                        request.Tunnel = line.Split(' ')[1];
+                        while (ReadLine(stream) != "") { }
+                        Write(stream, "HTTP/1.1 200 Connection established\r\n\r\n");
+                        Certificate = CertificateFor(request.Tunnel.Split(':')[0]);
+                        var tls = new SslStream(stream);
+                        tls.AuthenticateAsServer(Certificate);
+                        stream = tls;
+                        line = ReadLine(stream);
+                    }
                     request.Target = line.Split(' ')[1];
                     while ((line = ReadLine(stream)) != "")
                     {
@@ -79,6 +97,16 @@ namespace MIMETIA.SerialTool.Tests
                     Requests.Add(request);
                 }
             }
+        }
+
+        private static X509Certificate2 CertificateFor(string host)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            foreach (string arguments in new[] {
+                "req -x509 -newkey rsa:2048 -nodes -days 2 -subj /CN=" + host + " -keyout " + path + ".key -out " + path + ".pem",
+                "pkcs12 -export -in " + path + ".pem -inkey " + path + ".key -out " + path + ".pfx -passout pass: -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1" })
+                Process.Start(new ProcessStartInfo("openssl", arguments) { UseShellExecute = false, RedirectStandardError = true }).WaitForExit();
+            return new X509Certificate2(path + ".pfx", "");
         }
 
         private static string ReadLine(Stream stream)

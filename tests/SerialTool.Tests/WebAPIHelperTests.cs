@@ -13,11 +13,14 @@ namespace MIMETIA.SerialTool.Tests
             using (var platform = new TestPlatform())
             {
                 WebRequest.DefaultWebProxy = new WebProxy(platform.Url);
+                // Trust the platform's own certificate, as a machine would trust the real one.
+                ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => certificate.GetCertHashString() == platform.Certificate.Thumbprint;
                 Settings.Default.UserKey = "key";
                 try
                 {
                     var result = WebAPIHelper.GatewayUpdate("07", "127.0.0.1:8090");
                     var request = platform.Next();
+                    Assert.Equal("www.zalnelor50.example:443", request.Tunnel);
                     Assert.EndsWith("/api/v1/gateway/update/07", request.Target);
                     Assert.Equal("key", request.Headers["userkey"]);
                     Assert.Contains("\"apiAddress\":\"127.0.0.1:8090\"", request.Body);
@@ -31,6 +34,7 @@ namespace MIMETIA.SerialTool.Tests
                 finally
                 {
                     WebRequest.DefaultWebProxy = proxy;
+                    ServicePointManager.ServerCertificateValidationCallback = null;
                 }
             }
         }
