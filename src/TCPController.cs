@@ -156,10 +156,6 @@ namespace MIMETIA.SerialTool
                 }
 
             }
-            catch (IOException ex)
-            {
-                CommonHelper.WriteErrorLog(ex);
-            }
             catch (Exception ex)
             {
                 CommonHelper.WriteErrorLog(ex);

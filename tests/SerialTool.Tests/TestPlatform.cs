@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.IO;
 using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
@@ -72,7 +72,8 @@ namespace MIMETIA.SerialTool.Tests
                         request.Tunnel = line.Split(' ')[1];
                         while (ReadLine(stream) != "") { }
                         Write(stream, "HTTP/1.1 200 Connection established\r\n\r\n");
-                        Certificate = CertificateFor(request.Tunnel.Split(':')[0]);
+                        if (Certificate == null)
+                            Certificate = CertificateFor(request.Tunnel.Split(':')[0]);
                         var tls = new SslStream(stream);
                         tls.AuthenticateAsServer(Certificate);
                         stream = tls;
